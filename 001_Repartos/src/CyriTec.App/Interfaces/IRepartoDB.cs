@@ -1,0 +1,9 @@
+using SQLite;
+
+namespace Repartos
+{
+    public interface IRepartoDB
+    {
+        SQLiteConnection GetConnection();
+    }
+}

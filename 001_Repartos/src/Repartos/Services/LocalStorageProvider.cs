@@ -1,0 +1,144 @@
+using Newtonsoft.Json;
+using Repartos.Models;
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+
+namespace Repartos.Services
+{
+    public class LocalStorageProvider : ILocalStorageProvider
+    {
+        /// <summary>
+        /// Creación del diccionario 'LocalStorage' que constituye una key y value de una aplicación de Forms.
+        /// </summary>
+        public async void Init()
+        {
+            try
+            {
+                var isKeyLocalExist = Application.Current.Properties["LocalStorage"];
+
+                //Realiza una limpieza de las variables LocalStorage para evitar pedidos no autorizados.
+                Update(Literals.NombreNegocioLocalStorage, string.Empty);
+                Update(Literals.ColorNegocioLocalStorage, string.Empty);
+                Update(Literals.UrlActualizadoLocalStorage, string.Empty);
+                Update(Literals.FotoBase64LocalStorage, string.Empty);
+                Update(Literals.FirmaBase64LocalStorage, string.Empty);
+                Update(Literals.IsConnectLocalStorage, string.Empty);
+            }
+            catch (Exception)
+            {
+                await GenerarNuevoLocalStorage();
+            }
+        }
+
+        public async void Update(string llave, string nuevoValor)
+        {
+            try
+            {
+                var localStorage = ObtenerLocalStorage();
+
+                var propiedades = new List<PropertyInfo>(localStorage.GetType().GetProperties());
+
+                bool isActualizado = false;
+                foreach (var item in propiedades)
+                {
+                    if (llave == item.Name)
+                    {
+                        item.SetValue(localStorage, nuevoValor);
+                        isActualizado = true;
+                    }
+                }
+
+                if (isActualizado)
+                {
+                    var localStorageJson = JsonConvert.SerializeObject(localStorage);
+
+                    Application.Current.Properties["LocalStorage"] = localStorageJson;
+                    await Application.Current.SavePropertiesAsync();
+                }
+                else
+                {
+                    await GenerarNuevoLocalStorage();
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        public async void Update(UserSession userSession)
+        {
+            try
+            {
+                LocalStorage localStorage = ObtenerLocalStorage();
+
+                localStorage.Username = userSession.userName;
+                localStorage.Password = userSession.Password;
+                localStorage.Token = userSession.access_token;
+                localStorage.TokenDalvanix = userSession.tokenDalvanix;
+
+                var localStorageJson = JsonConvert.SerializeObject(localStorage);
+
+                Application.Current.Properties["LocalStorage"] = localStorageJson;
+                await Application.Current.SavePropertiesAsync();
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        public string Get(string llave)
+        {
+            try
+            {
+                string valor = string.Empty;
+                var localStorage = ObtenerLocalStorage();
+
+                var propiedades = new List<PropertyInfo>(localStorage.GetType().GetProperties());
+
+                foreach (var item in propiedades)
+                {
+                    if (llave == item.Name)
+                    {
+                        valor = item.GetValue(localStorage).ToString();
+                    }
+                }
+
+                return valor;
+            }
+            catch (Exception)
+            {
+                return string.Empty;
+            }
+
+        }
+
+        private LocalStorage ObtenerLocalStorage()
+        {
+            return JsonConvert.DeserializeObject<LocalStorage>(Application.Current.Properties["LocalStorage"].ToString());
+        }
+
+        private async Task GenerarNuevoLocalStorage()
+        {
+            var localStorage = new LocalStorage()
+            {
+                Username = string.Empty,
+                Password = string.Empty,
+                IdSalida = string.Empty,
+                NombreNegocio = string.Empty,
+                ColorNegocio = string.Empty,
+                FirmaBase64 = string.Empty,
+                FotoBase64 = string.Empty,
+                IsConnect = string.Empty,
+                IdComunicacion= string.Empty
+            };
+
+            var localStorageJson = JsonConvert.SerializeObject(localStorage);
+
+            Application.Current.Properties["LocalStorage"] = localStorageJson;
+            await Application.Current.SavePropertiesAsync();
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace Repartos.Utils
+{
+    public class CustomEntry : Entry
+    {
+    }
+}
