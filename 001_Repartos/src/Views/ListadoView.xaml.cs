@@ -5,7 +5,6 @@ using Repartos.ViewModels;
 using Repartos.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Repartos.Helpers;
 using Xamarin.Essentials;
 using DateTime = System.DateTime;
 

@@ -120,8 +120,8 @@ namespace Repartos
         public static string NumeroRepartosTag = "Número de Repartos: ";
         public static string NumerodeNotasPendientes = "Repartos por sincronizar: ";
         public static string ChoferTag = "Chofer: ";
-        public static string DalteLin = "Tienda Norte";
-        public static string EvtaRa = "Tienda Sur";
+        public static string LaMarina = "Tienda Norte";
+        public static string ElBodegon = "Tienda Sur";
 
         public static String NoFotoAsset = "sin_foto.png";
 

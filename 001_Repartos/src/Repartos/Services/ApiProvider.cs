@@ -7,7 +7,9 @@ using System.Net.Http.Headers;
 using System.Text;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using Repartos.Services;
 
+[assembly: Dependency(typeof(ApiProvider))]
 namespace Repartos.Services
 {
     public class ApiProvider : IApiProvider

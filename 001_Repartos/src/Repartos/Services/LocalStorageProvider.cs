@@ -5,7 +5,9 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using Repartos.Services;
 
+[assembly: Dependency(typeof(LocalStorageProvider))]
 namespace Repartos.Services
 {
     public class LocalStorageProvider : ILocalStorageProvider
@@ -77,7 +79,7 @@ namespace Repartos.Services
                 localStorage.Username = userSession.userName;
                 localStorage.Password = userSession.Password;
                 localStorage.Token = userSession.access_token;
-                localStorage.TokenDalvanix = userSession.tokenDalvanix;
+                localStorage.TokenSyglobal = userSession.tokenSyglobal;
 
                 var localStorageJson = JsonConvert.SerializeObject(localStorage);
 

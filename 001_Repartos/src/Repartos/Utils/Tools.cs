@@ -4,7 +4,9 @@ using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using SkiaSharp;
+using Repartos.Utils;
 
+[assembly: Dependency(typeof(Tools))]
 namespace Repartos.Utils
 {
     public class Tools : ITools

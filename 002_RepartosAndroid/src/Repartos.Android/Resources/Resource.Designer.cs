@@ -9,6 +9,12 @@ namespace Repartos.Droid {
 		static Resource() {
 			global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 		}
+		
+		public partial class Drawable {
+			
+			// aapt resource value: 0x7f080000
+			public const int SinFoto = 2131230720;
+		}
 	}
 }
 #pragma warning restore 1591

@@ -1,5 +1,3 @@
-using Repartos.Database;
-using Repartos.Helpers;
 using Repartos.Models;
 using Repartos.ViewModels;
 using Xamarin.Essentials;
@@ -9,7 +7,7 @@ using Xamarin.Forms.Xaml;
 namespace Repartos.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class HabilitarGpsView
+    public partial class HabilitarGpsView : ContentPage
     {
         public HabilitarGpsViewModel ViewModel { get; set; }
         public HabilitarGpsView()

@@ -8,6 +8,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(SmsProvider))]
 namespace Repartos.Services
 {
     public class SmsProvider : ISmsProvider

@@ -5,11 +5,15 @@ using Xamarin.Forms.Xaml;
 namespace Repartos.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class GestionarView : ContentPage
+    public partial class LoginView : ContentPage
     {
-        public GestionarView()
+        public LoginViewModel ViewModel { get; set; }
+
+        public LoginView()
         {
             InitializeComponent();
+            ViewModel = new LoginViewModel();
+            BindingContext = ViewModel;
         }
     }
 }
