@@ -4,8 +4,12 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using Android;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
 using Repartos;
 using Repartos.DB;
+using Repartos.ViewModels;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xunit;
@@ -14,13 +18,32 @@ using Xunit;
 
 namespace Repartos.Tests
 {
-    // Arranca la app como el lanzador: estado del teléfono limpio, base local vacía, MainActivity.
-    public abstract class Telefonos
+    // Cada prueba: el reemplazo del back end nuevo en un puerto libre, base local vacía; Encender arranca
+    // MainActivity como el lanzador, con el teléfono limpio.
+    public abstract class Telefonos : IDisposable
     {
+        protected readonly Servidor Servidor;
+        readonly WebApplication web;
+
         static Telefonos()
         {
             Environment.SetEnvironmentVariable("HOME", Directory.CreateTempSubdirectory("repartos").FullName);
         }
+
+        protected Telefonos()
+        {
+            web = Servidor.Crear(new[] { "--urls", "http://127.0.0.1:0" });
+            web.Start();
+            Servidor = web.Services.GetRequiredService<Servidor>();
+            Telefono.Apuntar(web.Urls.First());
+            AppDomain.CurrentDomain.Load(typeof(Repartos.Droid.MainActivity).Assembly.GetName());
+            TablaDataBase.Current.LimpiarBaseDeDatos();
+            TablaDataBase.Current.LimpiarNotas();
+        }
+
+        public void Dispose() => web.StopAsync().Wait();
+
+        protected void Apagar() => web.StopAsync().Wait();
 
         protected static void Encender(bool red = true)
         {
@@ -38,7 +61,22 @@ namespace Repartos.Tests
             foreach (var linea in lineas) Telefono.Ejecutar(linea);
         }
 
-        protected static T Modelo<T>() => (T)Dispositivo.Pantalla?.BindingContext;
+        protected static void Entrar(string usuario = "chofer1", string password = "clave1")
+        {
+            Encender();
+            Tocar("set Usuario " + usuario, "set Password " + password, "tap IniciarSesionCommand");
+        }
+
+        // Entra en línea y espera la lista con sus notas guardadas en SQLite.
+        protected static ListadoViewModel Listado(int repartos = 3)
+        {
+            Entrar();
+            Esperar(() => Modelo<ListadoViewModel>() is ListadoViewModel l && l.ListaRepartos.Count == repartos && !l.Loader
+                          && TablaDataBase.Current.GetInsertarNotaReparto().Count() == repartos, "la lista");
+            return Modelo<ListadoViewModel>();
+        }
+
+        protected static T Modelo<T>() => Dispositivo.Pantalla?.BindingContext is T modelo ? modelo : default;
 
         protected static bool Mostro(string texto)
         {

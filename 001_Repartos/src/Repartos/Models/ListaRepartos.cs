@@ -25,7 +25,7 @@ namespace Repartos.Models
 
         [Ignore]
         public string colorNegocios { get; set; } = "#186A3B";
-        public string nombreNegocio { get; set; } = "Tienda Uno";
+        public string nombreNegocio { get; set; } = Literals.LaMarina;
         public string colorNegocioCadena { get; set; } = "#186A3B";
     }
 }
