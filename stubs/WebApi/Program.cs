@@ -2,6 +2,8 @@
 // callers and models. Drivers and deliveries come from datos.json; it checks credentials, serves each driver
 // their deliveries not yet updated, hands out increasing folios, keeps what it receives and prints one line
 // for each record.
+using System.Text.Encodings.Web;
+using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 
@@ -124,7 +126,7 @@ public class Servidor
         Registros.Add((ruta, modelo.DeepClone()));
         var linea = modelo.DeepClone();
         if (linea["Imagen"] is JsonNode imagen)
-            linea["Imagen"] = $"<{Convert.FromBase64String((string)imagen).Length} bytes>";
-        Console.WriteLine($"{ruta}: {linea.ToJsonString()}");
+            linea["Imagen"] = $"{Convert.FromBase64String((string)imagen).Length} bytes";
+        Console.WriteLine($"{ruta}: {linea.ToJsonString(new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping })}");
     }
 }

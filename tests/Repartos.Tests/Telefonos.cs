@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+using SkiaSharp;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -28,6 +31,7 @@ namespace Repartos.Tests
         static Telefonos()
         {
             Environment.SetEnvironmentVariable("HOME", Directory.CreateTempSubdirectory("repartos").FullName);
+            CrearFoto();
         }
 
         protected Telefonos()
@@ -74,6 +78,42 @@ namespace Repartos.Tests
             Esperar(() => Modelo<ListadoViewModel>() is ListadoViewModel l && l.ListaRepartos.Count == repartos && !l.Loader
                           && TablaDataBase.Current.GetInsertarNotaReparto().Count() == repartos, "la lista");
             return Modelo<ListadoViewModel>();
+        }
+
+        // Entra, elige el reparto N y espera a GestionarView con su nota.
+        protected static GestionarViewModel Gestionar(int reparto = 1)
+        {
+            Listado();
+            Tocar("tap GestionarRepartoCommand " + reparto, "tap TomarPedidoCommand");
+            Esperar(() => Modelo<GestionarViewModel>() is GestionarViewModel g && g.NotaReparto != null && !g.Loader, "GestionarView");
+            return Modelo<GestionarViewModel>();
+        }
+
+        protected static void Fotografiar()
+        {
+            Tocar("tap FotoViewCommand", "photo " + Foto, "tap ElegirFotoCommand", "tap AceptarFotoCommand");
+            Esperar(() => Modelo<GestionarViewModel>()?.FotoAgregada == true, "la foto");
+        }
+
+        protected static void Firmar()
+        {
+            Tocar("tap FirmaViewCommand", "draw 100 100 300 200 500 150", "tap CapturarFirmaCommand");
+            Esperar(() => Modelo<GestionarViewModel>()?.FirmaAgregada == true, "la firma");
+        }
+
+        protected static readonly string Foto = Path.Combine(Path.GetTempPath(), "repartos-foto.png");
+
+        static void CrearFoto()
+        {
+            using var imagen = new SKBitmap(1600, 1200);
+            new SKCanvas(imagen).Clear(SKColors.SkyBlue);
+            using var archivo = File.Create(Foto);
+            imagen.Encode(archivo, SKEncodedImageFormat.Png, 100);
+        }
+
+        protected List<JsonNode> Recibido(string ruta)
+        {
+            lock (Servidor.Registros) return Servidor.Registros.Where(r => r.Ruta == ruta).Select(r => r.Datos).ToList();
         }
 
         protected static T Modelo<T>() => Dispositivo.Pantalla?.BindingContext is T modelo ? modelo : default;
