@@ -1,7 +1,10 @@
+using SQLite;
+
 namespace Repartos.Models
 {
     public class EncuestaOff
     {
+        [PrimaryKey]
         public string Id { get; set; }
         public string NombreTienda { get; set; }
 

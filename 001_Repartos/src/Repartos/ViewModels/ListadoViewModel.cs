@@ -775,7 +775,7 @@ namespace Repartos.ViewModels
                             CustomPath = Literals.UploadImagensUri,
                             RequestModel = tablaImg
                         });
-                        var resultImg = await apiProvider.Post(Literals.WebApiUrl2, body);
+                        var resultImg = await apiProvider.Post(Literals.WebApiUrl2, body, true, true, false);
                     }
                 }
                 return true;
@@ -811,7 +811,7 @@ namespace Repartos.ViewModels
                             CustomPath = Literals.UploadImagensUri,
                             RequestModel = tablaImg
                         });
-                        var resultImg = await apiProvider.Post(Literals.WebApiUrl2, body);
+                        var resultImg = await apiProvider.Post(Literals.WebApiUrl2, body, true, true, false);
 
                     }
                 }
@@ -845,7 +845,7 @@ namespace Repartos.ViewModels
                             CustomPath = Literals.ShippingImage,
                             RequestModel = imagenInfo
                         });
-                        var resultImg = await apiProvider.Post(Literals.WebApiUrl2, body);
+                        var resultImg = await apiProvider.Post(Literals.WebApiUrl2, body, true, true, false);
 
                     }
                 }
@@ -878,7 +878,7 @@ namespace Repartos.ViewModels
                             CustomPath = Literals.ShippingImage,
                             RequestModel = imagenInfo
                         });
-                        var resultImg = await apiProvider.Post(Literals.WebApiUrl2, body);
+                        var resultImg = await apiProvider.Post(Literals.WebApiUrl2, body, true, true, false);
 
                     }
                 }
@@ -897,7 +897,7 @@ namespace Repartos.ViewModels
                 foreach (CoordenadasOff item in response)
                 {
 
-                    var result = await apiProvider.Post(Literals.WebApiUrl2, item.Parametros);
+                    var result = await apiProvider.Post(Literals.WebApiUrl2, item.Parametros, true, true, false);
                 }
 
                 return true;
@@ -928,7 +928,7 @@ namespace Repartos.ViewModels
                         CustomPath = Literals.UploadDate,
                         RequestModel = fechayHoraModel
                     });
-                    var resultChofer = await apiProvider.Post(Literals.WebApiUrl, body);
+                    var resultChofer = await apiProvider.Post(Literals.WebApiUrl, body, true, true, false);
 
                 }
 

@@ -301,7 +301,7 @@ namespace Repartos.ViewModels
                     if (SelectedEstatus.IdEstatusDelivery == 28)
                     {
                         var firma = localStorageManagement.Get(Literals.FirmaBase64LocalStorage);
-                        resultUploadFirma = await GuardarFirmaOff(Literals.IdDocumentoFoto, firma, user, IdSalida);
+                        resultUploadFirma = await GuardarFirmaOff(Literals.IdDocumentoFirma, firma, user, IdSalida);
                     }
 
                     if (resultAltaLocation & resultUploadFirma & resultHoraOff) { resultUploadFoto = await GuardarCoordenadasOff(SelectedEstatus.IdEstatusDelivery, user, IdSalida, Latitud, Longitud); }
