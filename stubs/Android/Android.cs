@@ -66,8 +66,7 @@ namespace Android.Content
     {
         public Intent(string action) { Action = action; }
         public string Action { get; }
-        public ActivityFlags Flags { get; private set; }
-        public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
+        public Intent SetFlags(ActivityFlags flags) => this;
     }
 
     public class ActivityNotFoundException : Exception { }
@@ -137,9 +136,6 @@ namespace Android.Graphics
         public enum CompressFormat { Jpeg, Png, Webp }
 
         internal SKBitmap Imagen;
-
-        public int Width => Imagen.Width;
-        public int Height => Imagen.Height;
 
         public bool Compress(CompressFormat format, int quality, Stream stream)
         {

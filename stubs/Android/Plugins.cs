@@ -11,9 +11,8 @@ namespace SkiaSharp.Views.Forms
 {
     public class SKPaintSurfaceEventArgs : EventArgs
     {
-        public SKPaintSurfaceEventArgs(SKSurface surface, SKImageInfo info) { Surface = surface; Info = info; }
+        public SKPaintSurfaceEventArgs(SKSurface surface, SKImageInfo info) { Surface = surface; }
         public SKSurface Surface { get; }
-        public SKImageInfo Info { get; }
     }
 
     public enum SKTouchAction { Entered, Pressed, Moved, Released, Cancelled, Exited, WheelChanged }

@@ -19,7 +19,7 @@ namespace Repartos.Tests
         static ListadoViewModel FinalizarSinRed(int estatus)
         {
             Gestionar(1);
-            Tocar("net off");
+            Tocar("net off", "gps 21.5 -101.25");
             Fotografiar();
             if (estatus == 0) Firmar();
             Tocar($"set SelectedEstatus {estatus}", "tap FinalizarCommand", "set Comentario Sin red", "tap EnviarComentarioCommand");
@@ -60,7 +60,7 @@ namespace Repartos.Tests
             Assert.Equal(("", "REPE"), (foto.FolioIDR, foto.IdDocumento));
             Assert.Empty(Base.GetInsertarTablaFirma());
             Assert.Equal("1001", Base.GetInsertarFechayHora().Single().Folio_Output);
-            Assert.Contains("\"Latitud\":\"19.4326\"", Base.GetInsertarCoordenadas().Single().Parametros);
+            Assert.Contains("\"Latitud\":\"21.5\",\"Longitud\":\"-101.25\"", Base.GetInsertarCoordenadas().Single().Parametros);
             Assert.Equal("5550001111", Base.GetInsertarSmS().Single().NumeroCelular);
             Assert.Empty(Base.GetInsertarEncuesta());
         }
