@@ -47,7 +47,7 @@ namespace Repartos.Tests
 
             Tocar("tap CancelarCommand");
             Assert.IsType<ListadoView>(Dispositivo.Pantalla);
-            Esperar(() => Modelo<ListadoViewModel>().ListaRepartos.Count == 3, "la lista");
+            Esperar(() => Modelo<ListadoViewModel>() is ListadoViewModel l && l.ListaRepartos.Count == 3 && !l.Loader, "la lista");
 
             Tocar("tap GestionarRepartoCommand 2", "tap TomarPedidoCommand");
             Esperar(() => Dispositivo.Pantalla is HabilitarGpsView, "HabilitarGpsView otra vez");

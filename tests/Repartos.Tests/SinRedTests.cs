@@ -117,11 +117,20 @@ namespace Repartos.Tests
 
             Sincronizar();
 
-            Assert.False((bool)Recibido("updateReparto").Single()["processed"]);
+            Assert.All(Recibido("updateReparto"), u => Assert.False((bool)u["processed"]));
             Assert.Empty(Recibido("agg/Tabla/Imagenes/ColocarImagen"));
             Assert.Single(Base.GetInsertarNota());
             Assert.Single(Base.GetInsertarTablaImagen());
             Assert.Single(Base.GetInsertarSmS());
+
+            // La lista en línea reintenta lo pendiente; sin red deja de hacerlo.
+            Tocar("net off");
+            Esperar(() => !Modelo<ListadoViewModel>().Loader && Cuenta("cargando: Sincronizando") == Cuenta("cargando: fin"), "el fin de los reintentos");
+        }
+
+        static int Cuenta(string linea)
+        {
+            lock (Dispositivo.Mostrado) return Dispositivo.Mostrado.Count(l => l.StartsWith(linea));
         }
 
         [Fact]

@@ -36,13 +36,13 @@ namespace Repartos.Tests
 
         protected Telefonos()
         {
+            AppDomain.CurrentDomain.Load(typeof(Repartos.Droid.MainActivity).Assembly.GetName());
+            TablaDataBase.Current.LimpiarBaseDeDatos();
+            TablaDataBase.Current.LimpiarNotas();
             web = Servidor.Crear(new[] { "--urls", "http://127.0.0.1:0" });
             web.Start();
             Servidor = web.Services.GetRequiredService<Servidor>();
             Telefono.Apuntar(web.Urls.First());
-            AppDomain.CurrentDomain.Load(typeof(Repartos.Droid.MainActivity).Assembly.GetName());
-            TablaDataBase.Current.LimpiarBaseDeDatos();
-            TablaDataBase.Current.LimpiarNotas();
         }
 
         public void Dispose() => web.StopAsync().Wait();
