@@ -11,7 +11,7 @@ namespace SkiaSharp.Views.Forms
 {
     public class SKPaintSurfaceEventArgs : EventArgs
     {
-        public SKPaintSurfaceEventArgs(SKSurface surface, SKImageInfo info) { Surface = surface; }
+        public SKPaintSurfaceEventArgs(SKSurface surface) { Surface = surface; }
         public SKSurface Surface { get; }
     }
 
@@ -46,7 +46,7 @@ namespace SkiaSharp.Views.Forms
         public void InvalidateSurface()
         {
             var info = new SKImageInfo((int)CanvasSize.Width, (int)CanvasSize.Height);
-            PaintSurface?.Invoke(this, new SKPaintSurfaceEventArgs(SKSurface.Create(info), info));
+            PaintSurface?.Invoke(this, new SKPaintSurfaceEventArgs(SKSurface.Create(info)));
         }
 
         void ISKCanvasViewController.OnTouch(SKTouchEventArgs e) => Touch?.Invoke(this, e);

@@ -47,7 +47,7 @@ namespace Repartos.Tests
 
             Tocar("tap CancelarCommand");
             Assert.IsType<ListadoView>(Dispositivo.Pantalla);
-            Esperar(() => Modelo<ListadoViewModel>() is ListadoViewModel l && l.ListaRepartos.Count == 3 && !l.Loader, "la lista");
+            EsperarListado(3);
 
             Tocar("tap GestionarRepartoCommand 2", "tap TomarPedidoCommand");
             Esperar(() => Dispositivo.Pantalla is HabilitarGpsView, "HabilitarGpsView otra vez");
@@ -109,7 +109,7 @@ namespace Repartos.Tests
 
             Tocar("set Comentario Recibido por el cliente", "tap EnviarComentarioCommand");
 
-            Esperar(() => Modelo<ListadoViewModel>()?.ListaRepartos.Count == 2, "la lista sin el reparto");
+            EsperarListado(2);
             var actualizacion = Recibido("updateReparto").Single();
             Assert.Equal(("1001", 28, "Recibido por el cliente", "CHOFER1"),
                 ((string)actualizacion["salida"], (int)actualizacion["estatus"], (string)actualizacion["comentario"], (string)actualizacion["chofer"]));
@@ -132,7 +132,7 @@ namespace Repartos.Tests
 
             Tocar($"set SelectedEstatus {estatus}", "tap FinalizarCommand", "set Comentario No estaba", "tap EnviarComentarioCommand");
 
-            Esperar(() => Modelo<ListadoViewModel>()?.ListaRepartos.Count == 2, "la lista sin el reparto");
+            EsperarListado(2);
             Assert.Equal(29, (int)Recibido("updateReparto").Single()["estatus"]);
             Assert.Equal("REPE", (string)Recibido("agg/Tabla/Imagenes/ColocarImagen").Single()["DireccionDestino"]);
             Assert.Single(Recibido("LocationShipping"));

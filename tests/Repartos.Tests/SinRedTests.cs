@@ -23,8 +23,7 @@ namespace Repartos.Tests
             Fotografiar();
             if (estatus == 0) Firmar();
             Tocar($"set SelectedEstatus {estatus}", "tap FinalizarCommand", "set Comentario Sin red", "tap EnviarComentarioCommand");
-            Esperar(() => Modelo<ListadoViewModel>() is ListadoViewModel l && l.ListaRepartos.Count == 2 && !l.Loader, "la lista local");
-            return Modelo<ListadoViewModel>();
+            return EsperarListado(2);
         }
 
         static void Sincronizar()

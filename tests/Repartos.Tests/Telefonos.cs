@@ -71,12 +71,18 @@ namespace Repartos.Tests
             Tocar("set Usuario " + usuario, "set Password " + password, "tap IniciarSesionCommand");
         }
 
-        // Entra en línea y espera la lista con sus notas guardadas en SQLite.
-        protected static ListadoViewModel Listado(int repartos = 3)
+        // Entra en línea y espera la lista.
+        protected static ListadoViewModel Listado()
         {
             Entrar();
+            return EsperarListado(3);
+        }
+
+        // Espera ListadoView cargado con N repartos, y sus notas en SQLite.
+        protected static ListadoViewModel EsperarListado(int repartos)
+        {
             Esperar(() => Modelo<ListadoViewModel>() is ListadoViewModel l && l.ListaRepartos.Count == repartos && !l.Loader
-                          && TablaDataBase.Current.GetInsertarNotaReparto().Count() == repartos, "la lista");
+                          && TablaDataBase.Current.GetInsertarNotaReparto().Count() == repartos, "la lista de " + repartos);
             return Modelo<ListadoViewModel>();
         }
 
