@@ -1,5 +1,6 @@
-// Stand-in for Xamarin.Essentials: platform init, connectivity, permissions (always Granted), geolocation,
-// the file picker and the camera, all answered from the device state in Dispositivo.
+// Stand-in for Xamarin.Essentials: platform init, connectivity, permissions (always Granted, each request
+// printed as its prompt), geolocation, the file picker and the camera, all answered from the device state
+// in Dispositivo.
 using System;
 using System.IO;
 using System.Threading.Tasks;
@@ -36,7 +37,11 @@ namespace Xamarin.Essentials
 
         public static Task<PermissionStatus> CheckStatusAsync<T>() where T : BasePermission, new() => Task.FromResult(PermissionStatus.Granted);
 
-        public static Task<PermissionStatus> RequestAsync<T>() where T : BasePermission, new() => Task.FromResult(PermissionStatus.Granted);
+        public static Task<PermissionStatus> RequestAsync<T>() where T : BasePermission, new()
+        {
+            Dispositivo.Mostrar("permiso: " + typeof(T).Name);
+            return Task.FromResult(PermissionStatus.Granted);
+        }
     }
 
     public enum GeolocationAccuracy { Default, Lowest, Low, Medium, High, Best }

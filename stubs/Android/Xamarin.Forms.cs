@@ -37,7 +37,16 @@ namespace Xamarin.Forms
     {
         Page mainPage;
 
-        public Application() { Current = this; }
+        // Properties live in the phone's storage, as on the device: read at start, written by SavePropertiesAsync.
+        public static string Almacen => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "PropertyStore.forms");
+
+        public Application()
+        {
+            Current = this;
+            if (File.Exists(Almacen))
+                foreach (var linea in File.ReadAllLines(Almacen))
+                    Properties[linea.Substring(0, linea.IndexOf('='))] = linea.Substring(linea.IndexOf('=') + 1);
+        }
 
         public static Application Current { get; set; }
 
@@ -49,7 +58,11 @@ namespace Xamarin.Forms
 
         public IDictionary<string, object> Properties { get; } = new Dictionary<string, object>();
 
-        public Task SavePropertiesAsync() => Task.CompletedTask;
+        public Task SavePropertiesAsync()
+        {
+            lock (Properties) File.WriteAllLines(Almacen, Properties.Select(p => p.Key + "=" + p.Value));
+            return Task.CompletedTask;
+        }
 
         protected virtual void OnStart() { }
         protected virtual void OnSleep() { }

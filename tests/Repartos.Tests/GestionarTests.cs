@@ -44,6 +44,9 @@ namespace Repartos.Tests
             Listado();
             Tocar("gps off", "tap GestionarRepartoCommand 2", "tap TomarPedidoCommand");
             Esperar(() => Dispositivo.Pantalla is HabilitarGpsView, "HabilitarGpsView");
+            Tocar("tap ActivarUbicacionCommand");
+            Esperar(() => !Modelo<HabilitarGpsViewModel>().Loader, "el fin de la espera", 40);
+            Assert.True(Modelo<HabilitarGpsViewModel>().Habilitado);
 
             Tocar("tap CancelarCommand");
             Assert.IsType<ListadoView>(Dispositivo.Pantalla);
@@ -65,6 +68,10 @@ namespace Repartos.Tests
             var gestionar = Gestionar();
             Tocar("tap FotoViewCommand", "tap AceptarFotoCommand");
             Assert.True(Mostro("toast: " + Literals.MsgAgregarFoto));
+            Tocar("photo " + Foto + ".no", "tap ElegirFotoCommand", "tap TomarFotoCommand");
+            Assert.True(Mostro("alerta: " + Literals.MsgTituloError + " " + Literals.MsgAgregarFoto));
+            Assert.True(Mostro("alerta: " + Literals.MsgTituloError + " " + Literals.MsgErrorTomarFoto));
+            Assert.IsType<FotoView>(Dispositivo.Pantalla);
 
             Tocar("photo " + Foto, "tap TomarFotoCommand", "tap AceptarFotoCommand");
 
@@ -107,11 +114,11 @@ namespace Repartos.Tests
             Tocar("tap FinalizarCommand", "tap EnviarComentarioCommand");
             Assert.True(Mostro("toast: " + Literals.MsgErrorComentario));
 
-            Tocar("set Comentario Recibido por el cliente", "tap EnviarComentarioCommand");
+            Tocar("set Comentario Recibido por Ana & Luis", "tap EnviarComentarioCommand");
 
             EsperarListado(2);
             var actualizacion = Recibido("updateReparto").Single();
-            Assert.Equal(("1001", 28, "Recibido por el cliente", "CHOFER1"),
+            Assert.Equal(("1001", 28, "Recibido por Ana & Luis", "CHOFER1"),
                 ((string)actualizacion["salida"], (int)actualizacion["estatus"], (string)actualizacion["comentario"], (string)actualizacion["chofer"]));
             var imagenes = Recibido("agg/Tabla/Imagenes/ColocarImagen");
             Assert.Equal(new[] { "REPE", "REPF" }, imagenes.Select(i => (string)i["DireccionDestino"]));
@@ -119,7 +126,8 @@ namespace Repartos.Tests
             var ubicacion = Recibido("LocationShipping").Single();
             Assert.Equal(("20.5", "-100.25"), ((string)ubicacion["Latitud"], (string)ubicacion["Longitud"]));
             Assert.Equal("Ana López", (string)Recibido("Encuestas/all").Single()["NombreCliente"]);
-            Assert.Empty(Recibido("Interfaces/ServiciosSMS/send"));
+            Assert.Equal("Hola!, entregamos tu producto, Gracias por tu compra, sigue visitando tiendanorte.example y disfruta nuevas promociones!",
+                (string)Recibido("Interfaces/ServiciosSMS/send").Single()["ContenidoSMS"]);
         }
 
         [Theory]

@@ -28,5 +28,16 @@ namespace Repartos.Tests
             Assert.True(Mostro("toast: " + Literals.MsgPasswordError));
             Assert.IsType<LoginView>(Application.Current.MainPage);
         }
+
+        [Fact]
+        public async System.Threading.Tasks.Task EjecutarPermisoPideSoloElPermisoIndicado()
+        {
+            Encender();
+
+            await DependencyService.Get<Repartos.Utils.ITools>().EjecutarPermiso(1);
+
+            lock (Android.Dispositivo.Mostrado)
+                Assert.Equal(new[] { "permiso: Camera" }, Android.Dispositivo.Mostrado.FindAll(l => l.StartsWith("permiso:")));
+        }
     }
 }

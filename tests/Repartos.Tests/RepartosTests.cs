@@ -18,6 +18,7 @@ namespace Repartos.Tests
 
             Esperar(() => Application.Current.MainPage is ListadoView, "ListadoView");
             Assert.False(string.IsNullOrEmpty(Literals.TokenObrodor));
+            Assert.DoesNotContain("clave1", (string)Application.Current.Properties["LocalStorage"]);
         }
 
         [Fact]
@@ -52,10 +53,14 @@ namespace Repartos.Tests
         public void ListadoQueNoSePuedeConsultarAvisa()
         {
             Listado();
-            Apagar();
+            Literals.WebApiUrl += "customPath=" + Literals.FolIdrUri + "&otro="; // responde un folio, no una lista
 
             Tocar("tap RefreshListaRepartosCommand");
+            Esperar(() => Mostro(Literals.MsgCargarListaRepartos), "el aviso de la respuesta no válida");
 
+            lock (Android.Dispositivo.Mostrado) Android.Dispositivo.Mostrado.Clear();
+            Apagar();
+            Tocar("tap RefreshListaRepartosCommand");
             Esperar(() => Mostro(Literals.MsgCargarListaRepartos), "el aviso");
         }
 

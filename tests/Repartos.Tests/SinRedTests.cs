@@ -28,8 +28,9 @@ namespace Repartos.Tests
 
         static void Sincronizar()
         {
+            var antes = Cuenta("cargando: fin");
             Tocar("net on", "tap SincronizarCommand");
-            Esperar(() => Mostro("cargando: fin"), "el fin de la sincronización");
+            Esperar(() => Cuenta("cargando: fin") > antes, "el fin de la sincronización");
         }
 
         [Fact]
@@ -38,11 +39,15 @@ namespace Repartos.Tests
             Listado();
 
             Encender(red: false);
-            Tocar("set Usuario chofer1", "set Password clave1", "tap IniciarSesionCommand");
+            Tocar("set Usuario chofer1", "set Password mala", "tap IniciarSesionCommand");
+            Assert.True(Mostro("alerta: " + Literals.MsgTituloInfo + " " + Literals.MsgLoginError));
+            Assert.IsType<LoginView>(Application.Current.MainPage);
+            Tocar("set Password clave1", "tap IniciarSesionCommand");
 
             var listado = Assert.IsType<ListadoView>(Application.Current.MainPage).ViewModel;
             Esperar(() => listado.ListaRepartos.Count == 3, "la lista de SQLite");
             Assert.Equal("offline.png", listado.Conn);
+            Assert.Equal("Chofer: CHOFER1", listado.NombreChofer);
             Assert.Equal("Tienda Sur", listado.ListaRepartos[1].nombreNegocio);
         }
 
@@ -54,7 +59,7 @@ namespace Repartos.Tests
             Assert.Equal("Repartos por sincronizar: 1", listado.RepartoPendientes);
             Assert.DoesNotContain(listado.ListaRepartos, r => r.salida == "1001");
             Assert.Empty(Servidor.Registros);
-            Assert.Contains("updateReparto/IdOutput/1001/IdStatusDelivery/29/Comments/Sin red/DeliveredBy/CHOFER1", Base.GetInsertarNota().Single().BuilderUrl);
+            Assert.Contains("updateReparto/IdOutput/1001/IdStatusDelivery/29/Comments/Sin%20red/DeliveredBy/CHOFER1", Base.GetInsertarNota().Single().BuilderUrl);
             var foto = Base.GetInsertarTablaImagen().Single();
             Assert.Equal(("", "REPE"), (foto.FolioIDR, foto.IdDocumento));
             Assert.Empty(Base.GetInsertarTablaFirma());
@@ -85,6 +90,7 @@ namespace Repartos.Tests
             Assert.Equal("1001", (string)Recibido("OfflineReparto").Single()["Folio_Output"]);
             Assert.Equal("1001", (string)Recibido("LocationShipping").Single()["IdSalida"]);
             Assert.Single(Recibido("Encuestas/all"));
+            Assert.StartsWith("Hola!, entregamos tu producto", (string)Recibido("Interfaces/ServiciosSMS/send").Single()["ContenidoSMS"]);
             Assert.Empty(Base.GetInsertarNota());
             Assert.Empty(Base.GetInsertarTablaImagen());
             Assert.Empty(Base.GetInsertarEncuesta());
@@ -111,20 +117,47 @@ namespace Repartos.Tests
         {
             FinalizarSinRed(estatus: 1);
             var nota = Base.GetInsertarNota().Single();
-            nota.BuilderUrl = nota.BuilderUrl.Replace("IdOutput/1001", "IdOutput/9999");
+            var url = nota.BuilderUrl;
+            nota.BuilderUrl = url.Replace("IdOutput/1001", "IdOutput/9999");
             Base.AddNotaActualizar(nota);
+            Base.AddNotaActualizar(new NotaActualizadaOff { Id = "502", BuilderUrl = url.Replace("IdOutput/1001", "IdOutput/1002") });
 
             Sincronizar();
 
-            Assert.All(Recibido("updateReparto"), u => Assert.False((bool)u["processed"]));
+            Assert.Equal(new[] { false, true }, Recibido("updateReparto").Select(u => (bool)u["processed"]));
             Assert.Empty(Recibido("agg/Tabla/Imagenes/ColocarImagen"));
-            Assert.Single(Base.GetInsertarNota());
+            Assert.Equal(2, Base.GetInsertarNota().Count());
             Assert.Single(Base.GetInsertarTablaImagen());
             Assert.Single(Base.GetInsertarSmS());
 
-            // La lista en línea reintenta lo pendiente; sin red deja de hacerlo.
-            Tocar("net off");
-            Esperar(() => !Modelo<ListadoViewModel>().Loader && Cuenta("cargando: Sincronizando") == Cuenta("cargando: fin"), "el fin de los reintentos");
+            // La lista recargada tras sincronizar no vuelve a sincronizar.
+            Esperar(() => !Modelo<ListadoViewModel>().Loader, "la lista recargada");
+            Assert.Equal(1, Cuenta("cargando: Sincronizando"));
+        }
+
+        [Fact]
+        public void SincronizarConUnServicioCaidoConservaLasEvidencias()
+        {
+            FinalizarSinRed(estatus: 1);
+            var servidor = Literals.WebApiUrl;
+
+            Literals.WebApiUrl = servidor.Replace("/api/WebApi?", "/caido?");
+            Sincronizar();
+            Assert.Empty(Recibido("agg/Tabla/Imagenes/ColocarImagen"));
+            Assert.Equal("", Base.GetInsertarTablaImagen().Single().FolioIDR);
+            Assert.True(Mostro(Literals.MsgNotaErrorEvidencias));
+
+            Literals.WebApiUrl = servidor;
+            Literals.WebApiUrl2 = servidor.Replace("/api/WebApi?", "/caido?");
+            Sincronizar();
+            Assert.Single(Base.GetInsertarTablaImagen());
+            Assert.Single(Base.GetInsertarCoordenadas());
+
+            Literals.WebApiUrl2 = servidor;
+            Sincronizar();
+            Assert.StartsWith("IDR", (string)Recibido("agg/Tabla/Imagenes/ColocarImagen").Single()["FolioIDR"]);
+            Assert.Single(Recibido("LocationShipping"));
+            Assert.Empty(Base.GetInsertarTablaImagen());
         }
 
         static int Cuenta(string linea)

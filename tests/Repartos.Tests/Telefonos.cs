@@ -39,6 +39,7 @@ namespace Repartos.Tests
             AppDomain.CurrentDomain.Load(typeof(Repartos.Droid.MainActivity).Assembly.GetName());
             TablaDataBase.Current.LimpiarBaseDeDatos();
             TablaDataBase.Current.LimpiarNotas();
+            File.Delete(Application.Almacen);
             web = Servidor.Crear(new[] { "--urls", "http://127.0.0.1:0" });
             web.Start();
             Servidor = web.Services.GetRequiredService<Servidor>();
@@ -129,12 +130,12 @@ namespace Repartos.Tests
             lock (Dispositivo.Mostrado) return Dispositivo.Mostrado.Any(l => l.Contains(texto));
         }
 
-        protected static void Esperar(Func<bool> condicion, string que)
+        protected static void Esperar(Func<bool> condicion, string que, int segundos = 20)
         {
             var reloj = Stopwatch.StartNew();
             while (!condicion())
             {
-                Assert.True(reloj.Elapsed < TimeSpan.FromSeconds(20), "No llegó: " + que);
+                Assert.True(reloj.Elapsed < TimeSpan.FromSeconds(segundos), "No llegó: " + que);
                 Thread.Sleep(50);
             }
         }

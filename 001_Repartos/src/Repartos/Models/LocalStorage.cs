@@ -23,5 +23,7 @@ namespace Repartos.Models
         public string IsConnect { get; set; }
 
         public string IdComunicacion { get; set; }
+
+        public string UrlActualizada { get; set; }
     }
 }

@@ -154,6 +154,7 @@ namespace Repartos
         public static String NombreNegocioLocalStorage = "NombreNegocio";
         public static String ColorNegocioLocalStorage = "ColorNegocio";
         public static String UsernameLocalStorage = "Username";
+        public static String PasswordLocalStorage = "Password";
         public static String TokenLocalStorage = "Token";
         public static String IdEstatusDeliveryLocalStorage = "IdEstatusDelivery";
         public static String FotoBase64LocalStorage = "FotoBase64";

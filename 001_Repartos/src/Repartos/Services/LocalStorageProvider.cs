@@ -3,6 +3,7 @@ using Repartos.Models;
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Security.Cryptography;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Repartos.Services;
@@ -77,7 +78,7 @@ namespace Repartos.Services
                 LocalStorage localStorage = ObtenerLocalStorage();
 
                 localStorage.Username = userSession.userName;
-                localStorage.Password = userSession.Password;
+                localStorage.Password = DerivarPassword(userSession.Password, Guid.NewGuid().ToByteArray());
                 localStorage.Token = userSession.access_token;
                 localStorage.TokenSyglobal = userSession.tokenSyglobal;
 
@@ -115,6 +116,15 @@ namespace Repartos.Services
                 return string.Empty;
             }
 
+        }
+
+        /// <summary>
+        /// Deriva la contraseña con PBKDF2 y la sal dada; devuelve "sal:derivada" en Base64, nunca la contraseña.
+        /// </summary>
+        public static string DerivarPassword(string password, byte[] sal)
+        {
+            using (var derivador = new Rfc2898DeriveBytes(password, sal, 10000))
+                return Convert.ToBase64String(sal) + ":" + Convert.ToBase64String(derivador.GetBytes(32));
         }
 
         private LocalStorage ObtenerLocalStorage()

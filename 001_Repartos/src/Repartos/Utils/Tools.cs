@@ -146,16 +146,16 @@ namespace Repartos.Utils
         {
             try
             {
-                List<Task<PermissionStatus>> Permisos = new List<Task<PermissionStatus>>()
+                List<Func<Task<PermissionStatus>>> Permisos = new List<Func<Task<PermissionStatus>>>()
                 {
-                    Permissions.RequestAsync<Permissions.LocationWhenInUse>(),
-                    Permissions.RequestAsync<Permissions.Camera>(),
-                    Permissions.RequestAsync<Permissions.StorageRead>(),
-                    Permissions.RequestAsync<Permissions.StorageWrite>(),
-                    Permissions.RequestAsync<Permissions.Phone>()
+                    Permissions.RequestAsync<Permissions.LocationWhenInUse>,
+                    Permissions.RequestAsync<Permissions.Camera>,
+                    Permissions.RequestAsync<Permissions.StorageRead>,
+                    Permissions.RequestAsync<Permissions.StorageWrite>,
+                    Permissions.RequestAsync<Permissions.Phone>
                 };
 
-                await Permisos[index];
+                await Permisos[index]();
             }
             catch (Exception)
             {

@@ -62,14 +62,16 @@ namespace Repartos.ViewModels
 
                 Loader = true;
                 var gpsHabilitado = false;
-                while (!gpsHabilitado)
+                var intentos = 0;
+                while (!gpsHabilitado && intentos++ < 15) //Espera hasta 30 segundos
                 {
                     gpsHabilitado = androidUtilsProvider.GpsHabilitado();
                     await Task.Delay(2000);
                 }
 
                 Loader = false;
-                await tools.Pop();
+                if (gpsHabilitado)
+                    await tools.Pop();
             }
             catch(Exception)
             {

@@ -343,7 +343,7 @@ namespace Repartos.ViewModels
             }
             tools.Msg(Literals.MsgTituloInfo, Literals.MsgConexionOff);
         }
-        async void CargarListaRepartos()
+        async void CargarListaRepartos(bool sincronizar = true)
         {
             try
             {
@@ -370,7 +370,7 @@ namespace Repartos.ViewModels
                         NumeroRepartos = $"{Literals.NumeroRepartosTag}{ListaRepartos.Count}";
                         RepartoPendientes = $"{Literals.NumerodeNotasPendientes}{NotaOff.Count}";
 
-                        if (NotaOff.Count != 0)
+                        if (NotaOff.Count != 0 && sincronizar)
                         {
                             SincronizarCommandExecute();
                         }
@@ -503,7 +503,6 @@ namespace Repartos.ViewModels
             catch (Exception e)
             {
                 tools.Msg(Literals.MsgTituloError, Literals.MsgCargarListaRepartos);
-                throw e;
             }
             finally
             {
@@ -559,9 +558,10 @@ namespace Repartos.ViewModels
 
                 List<NotaActualizadaOff> response = new List<NotaActualizadaOff>
                                       (TablaDataBase.Current.GetInsertarNota());
+                actualizarNotaReparto = response.Count > 0;
                 foreach (NotaActualizadaOff item in response)
                 {
-                    actualizarNotaReparto = await ActualizarNotaReparto(item.BuilderUrl);
+                    actualizarNotaReparto &= await ActualizarNotaReparto(item.BuilderUrl);
                 }
 
                 if (actualizarNotaReparto)
@@ -571,16 +571,16 @@ namespace Repartos.ViewModels
                     bool resultAltaLocation = false;
 
 
-                    await PlancharFolioImagen();
-                    resultUploadFoto = await EnviarImagen();
+                    if (await PlancharFolioImagen())
+                        resultUploadFoto = await EnviarImagen();
                     await EnviarFechayHora();
                     if (resultUploadFoto)
                     {
                         resultUploadFoto = await EnviarImagenInfo();
                     }
 
-                    await PlancharFolioFirma();
-                    resultUploadFirma = await EnviarFirma();
+                    if (await PlancharFolioFirma())
+                        resultUploadFirma = await EnviarFirma();
                     if (resultUploadFirma)
                     {
                         resultUploadFirma = await EnviarFirmaInfo();
@@ -609,7 +609,7 @@ namespace Repartos.ViewModels
                         localStorageManagement.Update(Literals.FirmaBase64LocalStorage, string.Empty);
 
                         TablaDataBase.Current.LimpiarBaseDeDatos();
-                        CargarListaRepartos();
+                        CargarListaRepartos(false);
                     }
                     else
                     {
@@ -620,17 +620,16 @@ namespace Repartos.ViewModels
 
                         tools.Msg(Literals.MsgTituloError, errorBuilder.ToString());
 
-                        CargarListaRepartos();
+                        CargarListaRepartos(false);
                     }
                 }
                 else
                 {
-                    CargarListaRepartos();
+                    CargarListaRepartos(false);
                 }
             }
             catch (Exception e)
             {
-                throw e;
             }
             finally
             {
@@ -700,6 +699,7 @@ namespace Repartos.ViewModels
                         string folIdr = await GenerarFolIdr();
                         if (item.FolioIDR == String.Empty)
                         {
+                            if (folIdr == null) return false;
                             item.FolioIDR = folIdr;
                             item.NombreIdr = folIdr + Literals.Extension;
                             item.NombreImagen = folIdr + Literals.Extension;
@@ -710,7 +710,7 @@ namespace Repartos.ViewModels
                     }
                 }
                 await Task.Delay(10);
-                return false;
+                return true;
             }
             catch (Exception e)
             {
@@ -731,6 +731,7 @@ namespace Repartos.ViewModels
                         string folIdr = await GenerarFolIdr();
                         if (item.FolioIDR == String.Empty)
                         {
+                            if (folIdr == null) return false;
                             item.FolioIDR = folIdr;
                             item.NombreIdr = folIdr + Literals.Extension;
                             item.NombreImagen = folIdr + Literals.Extension;
@@ -741,7 +742,7 @@ namespace Repartos.ViewModels
                     }
                 }
                 await Task.Delay(10);
-                return false;
+                return true;
             }
             catch (Exception e)
             {
@@ -776,6 +777,7 @@ namespace Repartos.ViewModels
                             RequestModel = tablaImg
                         });
                         var resultImg = await apiProvider.Post(Literals.WebApiUrl2, body, true, true, false);
+                        if (resultImg == null) return false;
                     }
                 }
                 return true;
@@ -812,6 +814,7 @@ namespace Repartos.ViewModels
                             RequestModel = tablaImg
                         });
                         var resultImg = await apiProvider.Post(Literals.WebApiUrl2, body, true, true, false);
+                        if (resultImg == null) return false;
 
                     }
                 }
@@ -846,6 +849,7 @@ namespace Repartos.ViewModels
                             RequestModel = imagenInfo
                         });
                         var resultImg = await apiProvider.Post(Literals.WebApiUrl2, body, true, true, false);
+                        if (resultImg == null || JsonConvert.DeserializeObject<ShippingResult>(resultImg).mensaje != Literals.ShippingOk) return false;
 
                     }
                 }
@@ -879,6 +883,7 @@ namespace Repartos.ViewModels
                             RequestModel = imagenInfo
                         });
                         var resultImg = await apiProvider.Post(Literals.WebApiUrl2, body, true, true, false);
+                        if (resultImg == null || JsonConvert.DeserializeObject<ShippingResult>(resultImg).mensaje != Literals.ShippingOk) return false;
 
                     }
                 }
@@ -898,6 +903,7 @@ namespace Repartos.ViewModels
                 {
 
                     var result = await apiProvider.Post(Literals.WebApiUrl2, item.Parametros, true, true, false);
+                    if (result == null || JsonConvert.DeserializeObject<ShippingResult>(result).mensaje != Literals.ShippingOk) return false;
                 }
 
                 return true;

@@ -136,8 +136,18 @@ namespace Repartos.ViewModels
                     }
                     else    //Offline
                     {
-                        Loader = true;
-                        Application.Current.MainPage = new ListadoView();
+                        string passwordGuardado = localStorageManagement.Get(Literals.PasswordLocalStorage);
+                        if (string.Equals(Usuario, localStorageManagement.Get(Literals.UsernameLocalStorage), StringComparison.OrdinalIgnoreCase)
+                            && passwordGuardado.Contains(":")
+                            && LocalStorageProvider.DerivarPassword(Password, Convert.FromBase64String(passwordGuardado.Split(':')[0])) == passwordGuardado)
+                        {
+                            Loader = true;
+                            Application.Current.MainPage = new ListadoView();
+                        }
+                        else
+                        {
+                            tools.Msg(Literals.MsgTituloInfo, Literals.MsgLoginError);
+                        }
                     }
                 }
             }

@@ -222,7 +222,7 @@ namespace Repartos.ViewModels
                     var repUrlBuilder = new StringBuilder();
                     repUrlBuilder.Append(Literals.WebApiUrl2 + Literals.CustomPath +
                        string.Format("{0}IdOutput/{1}/IdStatusDelivery/{2}", Literals.DeliveryUri, IdSalida, SelectedEstatus.IdEstatusDelivery) +
-                       "/Comments/" + Literals.ComentarioReparto + "/DeliveredBy/" + user + "/UpdatedFrom/" + Literals.AppName);
+                       "/Comments/" + Uri.EscapeDataString(Literals.ComentarioReparto) + "/DeliveredBy/" + user + "/UpdatedFrom/" + Literals.AppName);
 
                     if (await ActualizarNotaReparto(repUrlBuilder.ToString()))
                     {
@@ -279,7 +279,7 @@ namespace Repartos.ViewModels
                     var repUrlBuilder = new StringBuilder();
                     repUrlBuilder.Append(Literals.WebApiUrl + Literals.CustomPath +
                        string.Format("{0}IdOutput/{1}/IdStatusDelivery/{2}", Literals.DeliveryUri, IdSalida, SelectedEstatus.IdEstatusDelivery) +
-                       "/Comments/" + Literals.ComentarioReparto + "/DeliveredBy/" + user + "/UpdatedFrom/" + Literals.AppName);
+                       "/Comments/" + Uri.EscapeDataString(Literals.ComentarioReparto) + "/DeliveredBy/" + user + "/UpdatedFrom/" + Literals.AppName);
 
                     var urlCompleta = repUrlBuilder.ToString();
 

@@ -137,7 +137,6 @@ namespace Repartos.ViewModels
             catch (Exception)
             {
                 tools.Msg(Literals.MsgTituloError, Literals.MsgAgregarFoto);
-                throw;
             }
         }
         async void AbrirCamaraTomarFoto()
@@ -163,7 +162,6 @@ namespace Repartos.ViewModels
             catch (Exception e)
             {
                 tools.Msg(Literals.MsgTituloError, Literals.MsgErrorTomarFoto);
-                throw e;
             }
         }
         void CargarImagenDefault()

@@ -81,6 +81,7 @@ namespace Repartos.Services
                             textoSms = textoSms.Replace(Literals.TagReplace, negocioInfo[1]);
                             idOutput = idSalida;
                         }
+                        resultadoSms = await EnviarSms(notaReparto, textoSms, idOutput, idSms);
                         await EnviarEncuesta(notaReparto);
                     }
                 }
@@ -310,6 +311,7 @@ namespace Repartos.Services
                             textoSms = textoSms.Replace(Literals.TagReplace, negocioInfo[1]);
                             idOutput = idSalida;
                         }
+                        resultadoSms = await GuardarSms(notaReparto, textoSms, idOutput, idSms);
                     }
                 }
 
