@@ -119,9 +119,17 @@ namespace Repartos.Services
         }
 
         /// <summary>
+        /// Indica si la contraseña corresponde a la guardada ("sal:derivada") por Update(UserSession).
+        /// </summary>
+        public static bool PasswordCoincide(string password, string guardado)
+        {
+            return guardado.Contains(":") && DerivarPassword(password, Convert.FromBase64String(guardado.Split(':')[0])) == guardado;
+        }
+
+        /// <summary>
         /// Deriva la contraseña con PBKDF2 y la sal dada; devuelve "sal:derivada" en Base64, nunca la contraseña.
         /// </summary>
-        public static string DerivarPassword(string password, byte[] sal)
+        private static string DerivarPassword(string password, byte[] sal)
         {
             using (var derivador = new Rfc2898DeriveBytes(password, sal, 10000))
                 return Convert.ToBase64String(sal) + ":" + Convert.ToBase64String(derivador.GetBytes(32));

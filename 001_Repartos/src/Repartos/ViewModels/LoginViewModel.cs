@@ -136,10 +136,8 @@ namespace Repartos.ViewModels
                     }
                     else    //Offline
                     {
-                        string passwordGuardado = localStorageManagement.Get(Literals.PasswordLocalStorage);
                         if (string.Equals(Usuario, localStorageManagement.Get(Literals.UsernameLocalStorage), StringComparison.OrdinalIgnoreCase)
-                            && passwordGuardado.Contains(":")
-                            && LocalStorageProvider.DerivarPassword(Password, Convert.FromBase64String(passwordGuardado.Split(':')[0])) == passwordGuardado)
+                            && LocalStorageProvider.PasswordCoincide(Password, localStorageManagement.Get(Literals.PasswordLocalStorage)))
                         {
                             Loader = true;
                             Application.Current.MainPage = new ListadoView();
