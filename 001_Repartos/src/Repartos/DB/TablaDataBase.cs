@@ -90,14 +90,14 @@ namespace Repartos.DB
 
         public int? ActualizaPendientesNotas(string id)
         {
-            var pendienteNota = Connection.Table<NotaActualizadaOff>().FirstOrDefault(r => r.Id == id.ToString());
-            pendienteNota.EstatusOffLine = "ENVIADO";
+            var pendienteNota = Connection.Table<NotaActualizadaOff>().FirstOrDefault(r => r.Id == id);
+            pendienteNota.EstatusOffLine = Literals.EstatusEnviado;
             return Connection.Update(pendienteNota);
         }
         public int? ActualizaPendientesCoordenadas(string id)
         {
             var pendienteCordenadas = Connection.Table<CoordenadasOff>().FirstOrDefault(r => r.Id == id);
-            pendienteCordenadas.EstatusOffLine = "ENVIADO";
+            pendienteCordenadas.EstatusOffLine = Literals.EstatusEnviado;
             return Connection.Update(pendienteCordenadas);
         }
 
@@ -284,10 +284,10 @@ namespace Repartos.DB
                 }
                 else if (RevizarExisteNota(notas.Id).Count() > 0)
                 {
-                    var notasotas = Connection.Table<NotaActualizadaOff>().FirstOrDefault(r => r.Id == notas.Id);
-                    notasotas.EstatusOffLine = notas.EstatusOffLine;
-                    notasotas.BuilderUrl = notas.BuilderUrl;
-                    return Connection.Update(notasotas);
+                    var notaOff = Connection.Table<NotaActualizadaOff>().FirstOrDefault(r => r.Id == notas.Id);
+                    notaOff.EstatusOffLine = notas.EstatusOffLine;
+                    notaOff.BuilderUrl = notas.BuilderUrl;
+                    return Connection.Update(notaOff);
                 }
                 else
                 {
@@ -429,27 +429,27 @@ namespace Repartos.DB
                 }
                 else if (RevizarEncuesta(encuestas.Id).Count() > 0)
                 {
-                    var notasotas = Connection.Table<EncuestaOff>().FirstOrDefault(r => r.Id == encuestas.Id);
-                    notasotas.NombreTienda = encuestas.NombreTienda;
-                    notasotas.FechaMovimiento = encuestas.FechaMovimiento;
-                    notasotas.CajaMovimiento = encuestas.CajaMovimiento;
-                    notasotas.FolioMovimiento = encuestas.FolioMovimiento;
-                    notasotas.TotalMovimiento = encuestas.TotalMovimiento;
-                    notasotas.SubtotalMovimiento = encuestas.SubtotalMovimiento;
-                    notasotas.IvaMovimiento = encuestas.IvaMovimiento;
-                    notasotas.IepsMovimiento = encuestas.IepsMovimiento;
-                    notasotas.NumeroCredito = encuestas.NumeroCredito;
-                    notasotas.TipoCuestionario = encuestas.TipoCuestionario;
-                    notasotas.NombreVendedor = encuestas.NombreVendedor;
-                    notasotas.NombreCliente = encuestas.NombreCliente;
-                    notasotas.TelefonoCliente = encuestas.TelefonoCliente;
-                    notasotas.CorreoCliente = encuestas.CorreoCliente;
-                    notasotas.Negocio = encuestas.Negocio;
-                    notasotas.SistemaOrigen = encuestas.SistemaOrigen;
-                    notasotas.FolioOrigen = encuestas.FolioOrigen;
-                    notasotas.NumeroTienda = encuestas.NumeroTienda;
-                    notasotas.EstatusEnvio = encuestas.EstatusEnvio;
-                    return Connection.Update(notasotas);
+                    var encuestaOff = Connection.Table<EncuestaOff>().FirstOrDefault(r => r.Id == encuestas.Id);
+                    encuestaOff.NombreTienda = encuestas.NombreTienda;
+                    encuestaOff.FechaMovimiento = encuestas.FechaMovimiento;
+                    encuestaOff.CajaMovimiento = encuestas.CajaMovimiento;
+                    encuestaOff.FolioMovimiento = encuestas.FolioMovimiento;
+                    encuestaOff.TotalMovimiento = encuestas.TotalMovimiento;
+                    encuestaOff.SubtotalMovimiento = encuestas.SubtotalMovimiento;
+                    encuestaOff.IvaMovimiento = encuestas.IvaMovimiento;
+                    encuestaOff.IepsMovimiento = encuestas.IepsMovimiento;
+                    encuestaOff.NumeroCredito = encuestas.NumeroCredito;
+                    encuestaOff.TipoCuestionario = encuestas.TipoCuestionario;
+                    encuestaOff.NombreVendedor = encuestas.NombreVendedor;
+                    encuestaOff.NombreCliente = encuestas.NombreCliente;
+                    encuestaOff.TelefonoCliente = encuestas.TelefonoCliente;
+                    encuestaOff.CorreoCliente = encuestas.CorreoCliente;
+                    encuestaOff.Negocio = encuestas.Negocio;
+                    encuestaOff.SistemaOrigen = encuestas.SistemaOrigen;
+                    encuestaOff.FolioOrigen = encuestas.FolioOrigen;
+                    encuestaOff.NumeroTienda = encuestas.NumeroTienda;
+                    encuestaOff.EstatusEnvio = encuestas.EstatusEnvio;
+                    return Connection.Update(encuestaOff);
                 }
                 else
                 {

@@ -44,7 +44,7 @@ namespace Repartos.ViewModels
             CancelarFirmaCommand = new Command(CancelarFirmaCommandExecute);
             androidUtilsProvider.PantallaLandscape();
             localStorageManagement = DependencyService.Get<ILocalStorageProvider>();
-            LimpiarFotoLocalStorage();
+            LimpiarFirmaLocalStorage();
         }
         void LimpiarFirmaCommandExecute()
         {
@@ -159,14 +159,14 @@ namespace Repartos.ViewModels
                     break;
             }
             if (e.InContact)
-                ((SKCanvasView)sender).InvalidateSurface();
+                canvasFirma.InvalidateSurface();
             e.Handled = true;
         }
         public async void CerrarFirmaViewBackKey()
         {
             await SalirFirmaView();
         }
-        public void LimpiarFotoLocalStorage()
+        public void LimpiarFirmaLocalStorage()
         {
             if (localStorageManagement.Get(Literals.IsConnectLocalStorage) == "true")
                 localStorageManagement.Update(Literals.FirmaBase64LocalStorage, string.Empty);

@@ -85,8 +85,8 @@ namespace Repartos.ViewModels
                 if (localStorageManagement.Get(Literals.IsConnectLocalStorage) == "true")
                 {
                     Loader = true;
-                    var nota3 = Literals.WebApiUrl + Literals.CustomPath + Literals.NoteShipping + idSalida;
-                    var apiResult = await apiProvider.Get(nota3, true);
+                    var urlNota = Literals.WebApiUrl + Literals.CustomPath + Literals.NoteShipping + idSalida;
+                    var apiResult = await apiProvider.Get(urlNota, true);
                     if (apiResult != null)
                     {
                         NotaReparto = JsonConvert.DeserializeObject<NotaReparto>(apiResult);
@@ -286,17 +286,17 @@ namespace Repartos.ViewModels
                     var actualizarNota = new NotaActualizadaOff()
                     {
                         Id = NotaReparto.Id,
-                        EstatusOffLine = "PENDIENTE",
+                        EstatusOffLine = Literals.EstatusPendiente,
                         BuilderUrl = urlCompleta
                     };
                     TablaDataBase.Current.AddNotaActualizar(actualizarNota);
                     
-                    var resultAltaLocation = false;
-                    var resultUploadFirma = SelectedEstatus.IdEstatusDelivery != 28;
                     var resultUploadFoto = false;
+                    var resultUploadFirma = SelectedEstatus.IdEstatusDelivery != 28;
+                    var resultAltaLocation = false;
                     var resultHoraOff = false;
                     var foto = localStorageManagement.Get(Literals.FotoBase64LocalStorage);
-                    resultAltaLocation = await GuardarImagenOff(Literals.IdDocumentoFoto, foto, user, IdSalida);
+                    resultUploadFoto = await GuardarImagenOff(Literals.IdDocumentoFoto, foto, user, IdSalida);
                     resultHoraOff = await GuardarHorayFechaOff(idSalida, user);
                     if (SelectedEstatus.IdEstatusDelivery == 28)
                     {
@@ -304,9 +304,9 @@ namespace Repartos.ViewModels
                         resultUploadFirma = await GuardarFirmaOff(Literals.IdDocumentoFirma, firma, user, IdSalida);
                     }
 
-                    if (resultAltaLocation & resultUploadFirma & resultHoraOff) { resultUploadFoto = await GuardarCoordenadasOff(SelectedEstatus.IdEstatusDelivery, user, IdSalida, Latitud, Longitud); }
+                    if (resultUploadFoto & resultUploadFirma & resultHoraOff) { resultAltaLocation = await GuardarCoordenadasOff(SelectedEstatus.IdEstatusDelivery, user, IdSalida, Latitud, Longitud); }
 
-                    if (resultUploadFoto) { notaRepartoOk = true; }
+                    if (resultAltaLocation) { notaRepartoOk = true; }
                     if (notaRepartoOk)
                     {
                         await smsProvider.GuardarSmsActualizarReparto(SelectedEstatus.IdEstatusDelivery, NotaReparto, IdSalida, SelectedEstatus.SubEstatus);
@@ -319,7 +319,7 @@ namespace Repartos.ViewModels
                     {
                         var msgSinEvidencias = new StringBuilder();
                         msgSinEvidencias.Append(Literals.MsgNotaErrorEvidencias);
-                        msgSinEvidencias.Append(resultAltaLocation ? " (" + Literals.FotoTag + ")" : String.Empty);
+                        msgSinEvidencias.Append(resultUploadFoto ? " (" + Literals.FotoTag + ")" : String.Empty);
                         msgSinEvidencias.Append(resultUploadFirma ? " (" + Literals.FirmaTag + ")" : String.Empty);
                         tools.Msg(Literals.MsgTituloError, msgSinEvidencias.ToString());
                     }
@@ -445,8 +445,8 @@ namespace Repartos.ViewModels
                 var apResult = await apiProvider.Post(Literals.WebApiUrl2, apiParameters, true, true, false);
                 if (apResult != null)
                 {
-                    var imagen2 = JsonConvert.DeserializeObject<ShippingResult>(apResult);
-                    if (imagen2.mensaje == Literals.ShippingOk) { return true; }
+                    var respuesta = JsonConvert.DeserializeObject<ShippingResult>(apResult);
+                    if (respuesta.mensaje == Literals.ShippingOk) { return true; }
                     else { return false; }
                 }
                 else { return false; }
@@ -472,8 +472,8 @@ namespace Repartos.ViewModels
                 var apResult = await apiProvider.Post(Literals.WebApiUrl, apiParameters, true, true, false);
                 if (apResult != null)
                 {
-                    var imagen2 = JsonConvert.DeserializeObject<ShippingResult>(apResult);
-                    if (imagen2.mensaje == Literals.ShippingOk) { return true; }
+                    var respuesta = JsonConvert.DeserializeObject<ShippingResult>(apResult);
+                    if (respuesta.mensaje == Literals.ShippingOk) { return true; }
                     else { return false; }
                 }
                 else { return false; }
@@ -577,7 +577,7 @@ namespace Repartos.ViewModels
                 var coordenadasOff = new CoordenadasOff()
                 {
                     Id = NotaReparto.Id,
-                    EstatusOffLine = "PENDIENTE",
+                    EstatusOffLine = Literals.EstatusPendiente,
                     Parametros = apiParameters
                 };
                 TablaDataBase.Current.AddCoordenadas(coordenadasOff);
