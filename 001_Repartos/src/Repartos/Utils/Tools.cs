@@ -69,7 +69,7 @@ namespace Repartos.Utils
 
         public int[] GenerarNuevasDimensiones(int ancho, int alto, int limite)
         {
-            float razon = float.Parse(ancho.ToString()) / float.Parse(alto.ToString());
+            float razon = (float)ancho / alto;
             float nuevoAncho, nuevoAlto;
 
             if (ancho > alto)

@@ -640,7 +640,7 @@ namespace Repartos.ViewModels
         }
 
         //EVENTOS QUE RESPONDEN A SERVICIOS
-        async System.Threading.Tasks.Task<bool> ActualizarNotaReparto(string url)
+        async Task<bool> ActualizarNotaReparto(string url)
         {
             try
             {
@@ -663,7 +663,7 @@ namespace Repartos.ViewModels
             }
         }
 
-        public async System.Threading.Tasks.Task<string> GenerarFolIdr()
+        public async Task<string> GenerarFolIdr()
         {
             try
             {
@@ -685,7 +685,7 @@ namespace Repartos.ViewModels
 
 
 
-        async System.Threading.Tasks.Task<bool> PlancharFolioImagen()
+        async Task<bool> PlancharFolioImagen()
         {
             try
             {
@@ -717,7 +717,7 @@ namespace Repartos.ViewModels
                 return false;
             }
         }
-        async System.Threading.Tasks.Task<bool> PlancharFolioFirma()
+        async Task<bool> PlancharFolioFirma()
         {
             try
             {
@@ -750,7 +750,7 @@ namespace Repartos.ViewModels
             }
         }
 
-        async System.Threading.Tasks.Task<bool> EnviarImagen()
+        async Task<bool> EnviarImagen()
         {
             try
             {
@@ -787,7 +787,7 @@ namespace Repartos.ViewModels
                 return false;
             }
         }
-        async System.Threading.Tasks.Task<bool> EnviarFirma()
+        async Task<bool> EnviarFirma()
         {
             try
             {
@@ -826,7 +826,7 @@ namespace Repartos.ViewModels
             }
         }
 
-        async System.Threading.Tasks.Task<bool> EnviarImagenInfo()
+        async Task<bool> EnviarImagenInfo()
         {
             try
             {
@@ -860,7 +860,7 @@ namespace Repartos.ViewModels
                 return false;
             }
         }
-        async System.Threading.Tasks.Task<bool> EnviarFirmaInfo()
+        async Task<bool> EnviarFirmaInfo()
         {
             try
             {
@@ -894,7 +894,7 @@ namespace Repartos.ViewModels
                 return false;
             }
         }
-        async System.Threading.Tasks.Task<bool> EnviarCoordenadas()
+        async Task<bool> EnviarCoordenadas()
         {
             try
             {
@@ -913,7 +913,7 @@ namespace Repartos.ViewModels
                 return false;
             }
         }
-        async System.Threading.Tasks.Task<bool> EnviarFechayHora()
+        async Task<bool> EnviarFechayHora()
         {
             try
             {

@@ -90,7 +90,7 @@ namespace Repartos.Droid.Utils
                 using (MemoryStream ms = new MemoryStream())
                 {
                     bitmap.Compress(Bitmap.CompressFormat.Jpeg, 10, ms);
-                    return Convert.FromBase64String(Convert.ToBase64String(ms.ToArray()));
+                    return ms.ToArray();
                 }
             }
             catch (Exception)
