@@ -934,7 +934,7 @@ namespace Repartos.ViewModels
                         CustomPath = Literals.UploadDate,
                         RequestModel = fechayHoraModel
                     });
-                    var resultChofer = await apiProvider.Post(Literals.WebApiUrl, body, true, true, false);
+                    var resultFechayHora = await apiProvider.Post(Literals.WebApiUrl, body, true, true, false);
 
                 }
 
