@@ -70,7 +70,8 @@ namespace Repartos.ViewModels
                     {
                         SKImage imagenDecodificada = SKImage.FromEncodedData(firmaLector.ToArray());
                         int[] newDimentions = tools.GenerarNuevasDimensiones(imagenDecodificada.Width, imagenDecodificada.Height, 500);
-                        SKSurface surface = tools.GenerarLienzoFoto(newDimentions[0], newDimentions[1]);
+                        using (imagenDecodificada)
+                        using (SKSurface surface = tools.GenerarLienzoFoto(newDimentions[0], newDimentions[1]))
                         using (SKPaint painter = new SKPaint())
                         {
                             surface.Canvas.DrawImage(imagenDecodificada,
@@ -97,6 +98,7 @@ namespace Repartos.ViewModels
             }
             catch (Exception)
             {
+                tools.Msg(Literals.MsgTituloError, Literals.MsgAgregarFirma);
             }
         }
         async void CancelarFirmaCommandExecute()
@@ -125,6 +127,8 @@ namespace Repartos.ViewModels
             {
                 canvas.DrawPath(path, paint);
             }
+            paint.Dispose();
+            imageFirma?.Dispose();
             imageFirma = surface.Snapshot();
         }
         public void OnTouchViewModel(object sender, SKTouchEventArgs e)

@@ -75,7 +75,8 @@ namespace Repartos.ViewModels
                     await Task.Delay(500);
                     SKImage imagenDecodificada = SKImage.FromEncodedData(fotoObtenida);
                     int[] newDimentions = tools.GenerarNuevasDimensiones(imagenDecodificada.Width, imagenDecodificada.Height, 900);
-                    SKSurface surface = tools.GenerarLienzoFoto(newDimentions[0], newDimentions[1]);
+                    using (imagenDecodificada)
+                    using (SKSurface surface = tools.GenerarLienzoFoto(newDimentions[0], newDimentions[1]))
                     using (SKPaint painter = new SKPaint())
                     {
                         surface.Canvas.DrawImage(imagenDecodificada,
