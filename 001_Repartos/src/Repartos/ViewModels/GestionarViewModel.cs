@@ -114,11 +114,11 @@ namespace Repartos.ViewModels
                         Device.BeginInvokeOnMainThread(() => { OnPropertyChanged("NotaReparto"); });
                     }
                     catch (Exception)
-                    { }
+                    { tools.Msg(Literals.MsgTituloError, Literals.MsgErrorCargarNotaReparto); }
                 }
             }
             catch (Exception)
-            { }
+            { tools.Msg(Literals.MsgTituloError, Literals.MsgErrorCargarNotaReparto); }
             finally { Loader = false; }
         }
         async void EnviarSmsCommandExecute()

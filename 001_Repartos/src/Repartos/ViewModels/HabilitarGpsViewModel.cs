@@ -75,6 +75,7 @@ namespace Repartos.ViewModels
             }
             catch(Exception)
             {
+                Loader = false;
             }
         }
 

@@ -133,7 +133,7 @@ namespace Repartos.ViewModels
                 if (notaOff == value) return;
 
                 notaOff = value;
-                OnPropertyChanged("notaOff");
+                OnPropertyChanged(nameof(NotaOff));
             }
         }
 

@@ -152,6 +152,7 @@ namespace Repartos.ViewModels
             catch (Exception ex)
             {
                 Debug.WriteLine($"Error en LoginCommandExecute(): {ex.Message}");
+                tools.Msg(Literals.MsgTituloError, Literals.MsgLoginError);
             }
             finally
             {
