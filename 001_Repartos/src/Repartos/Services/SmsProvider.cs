@@ -420,6 +420,7 @@ namespace Repartos.Services
             try
             {
                 List<SmsOff> ListaOffLine = new List<SmsOff>(TablaDataBase.Current.GetInsertarSmS());
+                bool enviados = true;
 
                 if (ListaOffLine.Count() > 0)
                 {
@@ -462,10 +463,11 @@ namespace Repartos.Services
                         var requestObrodor = JsonConvert.SerializeObject(requestSms);
 
                         var resultadoSend = await apiProvider.Post(Literals.WebApiUrl, requestObrodor, true, true, false);
+                        enviados &= !string.IsNullOrEmpty(resultadoSend);
                     }
                 }
 
-                return true;
+                return enviados;
             }
             catch (Exception ex)
             {
@@ -478,6 +480,7 @@ namespace Repartos.Services
             try
             {
                 List<EncuestaOff> ListaOffLine = new List<EncuestaOff>(TablaDataBase.Current.GetInsertarEncuesta());
+                bool enviados = true;
 
                 if (ListaOffLine.Count() > 0)
                 {
@@ -514,11 +517,12 @@ namespace Repartos.Services
                         var requestObrodor = JsonConvert.SerializeObject(requestSms);
 
                         var resultadoSend = await apiProvider.Post(Literals.EncuestaUrl, requestObrodor, true, true, false);
+                        enviados &= !string.IsNullOrEmpty(resultadoSend);
 
                     }
                 }
 
-                return true;
+                return enviados;
             }
             catch (Exception ex)
             {
